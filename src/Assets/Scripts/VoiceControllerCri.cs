@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class VoiceController : AudioSourceController
+{	
+	public VoiceController (GameObject gameObject)
+		: base (gameObject)
+	{
+	}		
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Transition_StageSelect_CompHeartRecovery : TransitionCommon
+{
+    private StageSelectDirector _director;
+
+    private CustomGameObj _menu;
+    private CustomButton _btn_OK;
+
+    public Transition_StageSelect_CompHeartRecovery(StageSelectDirector director)
+    {
+        _director = director;
+
+        _menu = new CustomGameObj(_director._popupCanvas.transform.FindChild("CompHeartRecovery").gameObject);
+        _btn_OK = new CustomButton(_menu.findChild("Btn_OK"));
+        _btn_OK.OnClick = OnTapOK;
+    }
+
+    protected override void onReset(TransitionField prev)
+    {
+        _menu.Visible = true;
+    }
+
+    protected override void onHalt(TransitionField next)
+    {
+        _menu.Visible = false;
+    }
+
+    private bool OnTapOK()
+    {
+        GameManager.SetHeart(1);
+        DataManager.SaveData();
+
+        _director.UpdateHeart();
+        close();
+        return false;
+    }
+
+}

@@ -1,0 +1,57 @@
+using UnityEngine;
+
+public class Transition_ReplaceMenu : Transition_Interscene
+{
+	GameObject						_old;
+	Transition_ReplaceMenu_Load		_abui;
+	
+	public Transition_ReplaceMenu(GameObject old,ScenesManager.Menues menu,bool fade) : base(ScenesManager.Scenes.StageSelect,menu,fade)
+	{
+		_old = old;
+	}
+	
+	protected override void onReset(TransitionField prev)
+	{
+		base.onReset(prev);
+		
+		_abui = new Transition_ReplaceMenu_Load(_menu);
+		
+		addModal(_abui);
+	}
+	
+	protected override void onCont()
+	{
+		if(_old != null)
+		{
+			GameObject.Destroy(_old);
+			_old = null;
+		}
+		
+		base.onCont();
+		
+		if(Transition_Interscene.Abort == false && _abui._prefab != null)
+		{
+			GameObject.Instantiate(_abui._prefab);
+		}
+		
+		Resources.UnloadUnusedAssets();
+		System.GC.Collect();
+	}
+}
+
+public class Transition_ReplaceMenu_Load : TransitionCommon
+{
+	ScenesManager.Menues _menu;
+	internal GameObject _prefab;
+	
+	public Transition_ReplaceMenu_Load(ScenesManager.Menues menu)
+	{
+		_menu = menu;
+		ProgressWeight = 1f;
+	}
+
+	protected override void onInit(TransitionField prev)
+	{
+		base.onInit(prev);
+	}
+}
