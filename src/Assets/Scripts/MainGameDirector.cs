@@ -768,9 +768,10 @@ public class MainGameDirector : MonoBehaviour
 	/// 武器が無くなった時と評価がE以下になったときに呼ばれる処理
 	/// </summary>
 	public void NoItem(){
-		if( isFirstAnim ){
+		if( isFirstAnim || !isPlaying ){
 			return;
 		}
+		isPlaying = false;
 		SlicerObject slicer = GameObject.Find("MainGame/Slicer").GetComponent<SlicerObject>();
 		if( slicer.getStar > 0 ){ // クリア
 			isResult = true;

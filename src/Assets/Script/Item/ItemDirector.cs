@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 
-public class ItemDirector : MonoBehaviour
+public class ItemDirector : MonoBehaviour, IFlickReceiver
 {
 	const int SCREEN_ITEM_MAX = 9;
 
@@ -344,6 +344,7 @@ public class ItemDirector : MonoBehaviour
 		}
 	}
 
+	public void OnFlickReceive(GameObject obj, Vector2 startPos, Vector2 endPos, TouchManager.flickDir dir) { OnFlick(new flickEvent { dir = dir }); }
 	public void OnFlick(flickEvent e)
 	{
 		if (e.dir == TouchManager.flickDir.right)

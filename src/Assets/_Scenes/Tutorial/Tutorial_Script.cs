@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
-public class TutorialDirector : MonoBehaviour
+public class TutorialDirector : MonoBehaviour, IFlickReceiver
 {
     // ページに格納するオブジェクトの最大値
     private const int SCREEN_ITEM_MAX = 9;
@@ -352,6 +352,7 @@ public class TutorialDirector : MonoBehaviour
     }
 
     // 画面上でスクロールしているとき
+    public void OnFlickReceive(GameObject obj, Vector2 startPos, Vector2 endPos, TouchManager.flickDir dir) { OnFlick(new flickEvent { dir = dir }); }
     public void OnFlick(flickEvent e)
     {
         if (e.dir == TouchManager.flickDir.right)

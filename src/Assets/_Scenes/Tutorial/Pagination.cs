@@ -1,0 +1,5 @@
+public enum Pagination
+{
+    unselect,
+    select
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class HeRaycastor
+{
+	public HeRaycastor(GameObject root)
+	{
+	}
+}

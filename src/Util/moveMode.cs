@@ -1,0 +1,6 @@
+public enum moveMode
+{
+    up,
+    down,
+    add = up
+}

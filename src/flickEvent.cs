@@ -1,0 +1,4 @@
+public class flickEvent
+{
+	public TouchManager.flickDir dir;
+}

@@ -1,0 +1,22 @@
+// Stand-in for Unity's immediate-mode UnityEngine.GUI: buttons are clicked by the host (the engine is not on this machine).
+namespace UnityEngine
+{
+	public static class GUI
+	{
+		private static string _clicked;
+
+		// Host hook: the next GUI.Button drawn with this label reports a click, once.
+		public static void Click(string label)
+		{
+			_clicked = label;
+		}
+
+		public static bool Button(Rect position, string text)
+		{
+			if (text != _clicked)
+				return false;
+			_clicked = null;
+			return true;
+		}
+	}
+}
