@@ -282,6 +282,7 @@ public class TransitionField
 
 		_modal.Enqueue(src);
 		src._modal_weight = weight;
+		_modal_toral += weight;
 		src._on_modal = true;
 		src._parent = this;
 		src.start(null);

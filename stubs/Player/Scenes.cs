@@ -235,6 +235,14 @@ public static class Scenes
 		d._areaPrefabList = new RectTransform[6];
 		for (int a = 1; a <= 6; a++) d._areaPrefabList[a - 1] = Rect(LoadPrefab("StageSelect/Area_" + a));
 		Run(d);
+		// The map's transition looks up the buttons of every area: Unity finds none in the areas that the map did not
+		// build, where the engine makes them on the way; those made-up areas go.
+		foreach (Transform area in Child(main, "Scroll View/Viewport/Content").transform)
+		{
+			bool built = false;
+			foreach (Transform part in area.Find("Stage_1")) built |= part.name == "Light";
+			if (!built) UnityEngine.Object.Destroy(area.gameObject);
+		}
 	}
 
 	static void Item()

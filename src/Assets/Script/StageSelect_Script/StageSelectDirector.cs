@@ -119,7 +119,7 @@ public class StageSelectDirector : MonoBehaviour
 		float startTop = 0;
 		bool isTapReturnButton = false;
 		float return_scrollposition = 0f;
-		int firstFalseIndex = 0;
+		int firstFalseIndex = gm.uData.scenario.Count - 3;
 
 		for (int i = 2; i < gm.uData.scenario.Count; i++)
 		{
@@ -628,8 +628,8 @@ public class StageSelectDirector : MonoBehaviour
 				gm.uData.heart = 5;
 				gm.uData.heartUseTime = null;
 				UpdateTimeSprite (0, 0);
-			} else if (pause && tenMinute >= 1) {	// 現状、Pauseのときではなく、アプリつけなおしたときの処理
-				gm.uData.heartUseTime = sleepStartTime.ToString ();
+			} else if (tenMinute >= 1) {	// 現状、Pauseのときではなく、アプリつけなおしたときの処理
+				gm.uData.heartUseTime = DateTime.Parse (gm.uData.heartUseTime).AddSeconds (600 * tenMinute).ToString ();
 			}
 			DataManager.SaveData ();
 		}
