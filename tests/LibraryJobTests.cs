@@ -17,7 +17,7 @@ public class LibraryJobTests : GameTest
 		StartAt("Item");
 		Run("wait 2");
 		Assert.Contains("faq@1", Playing());
-		Engine.SendApplicationPause(true);
+		Run("pause");
 		Assert.Empty(Playing());
 		Run("resume");
 		Assert.Contains("faq@1", Playing());

@@ -57,7 +57,7 @@ public static class Commands
 			case "flick":
 				float x0 = Num(a[0]), y0 = Num(a[1]), x1 = Num(a[2]), y1 = Num(a[3]);
 				return () => Flick(x0, y0, x1, y1);
-			case "pause": return Then(() => Engine.SendApplicationPause(true));
+			case "pause": return () => Engine.SendApplicationPause(true);
 			case "resume": return Then(() => Engine.SendApplicationPause(false));
 			case "gui": return Then(() => GUI.Click(arg));
 			case "alert": return Then(() => AndroidNativeAlert.Answer(arg));

@@ -40,7 +40,7 @@ public class SlicerObject : MonoBehaviour
 		director.SwitchFinishButton( getStar > 0 );
 
 		// 削り切ったら終了
-		if( tipY < -TARGET_HEIGHT ){
+		if( tipY <= -TARGET_HEIGHT / 2f ){
 			director.EndGame( false, true );
 		}
 	}
