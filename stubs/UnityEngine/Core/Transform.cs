@@ -13,7 +13,6 @@ namespace UnityEngine
 		Vector3 _localPosition, _localEulerAngles, _localScale = new Vector3(1f, 1f, 1f);
 
 		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
-		public Vector3 localEulerAngles { get { return _localEulerAngles; } set { _localEulerAngles = value; } }
 		public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
 
 		public Vector3 position

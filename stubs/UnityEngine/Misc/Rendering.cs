@@ -33,14 +33,8 @@ namespace UnityEngine
 	{
 		public float emissionRate;
 		public float startSize = 1f;
-		private bool _playing;
 
-		public bool isPlaying { get { return _playing; } }
-
-		public void Play()
-		{
-			_playing = true;
-		}
+		public void Play() { }
 	}
 
 	public class Rigidbody2D : Component
