@@ -96,6 +96,13 @@ public class MapTests : GameTest
 		Assert.Null(Gm.uData.heartUseTime);
 	}
 
+	[Fact]
+	public void EveryAreaShowsOnceEveryStoryIsRead()
+	{
+		Load("StageSelect", d => d.scenario.ForEach(s => s.isRead = true));
+		Assert.True(Active(C + "Area_6/Stage_8/Img_Base/Img_Num_Base"));
+	}
+
 	[Theory]
 	[InlineData(7, "FailedStageOpen")]
 	[InlineData(8, "SuccessStageOpen")]

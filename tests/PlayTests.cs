@@ -81,8 +81,10 @@ public class PlayTests : GameTest
 		Assert.False(Active("MainCanvas/Damage(Clone)"));
 		Run("tap Footer/Main/Img_Mask/Panel/Btn_Right", "wait 1");
 		Flicks(1);
+		int from = Lines.Count;
 		Run("wait 2");
 		Assert.True(Active(Failed + "Img_Result_NoItem"));
+		Assert.Single(Lines.Skip(from), l => l == "ads: show banner");
 	}
 
 	[Fact]
