@@ -81,7 +81,7 @@ public class LibraryJobTests : GameTest
 	{
 		Run("scene Test", "gui adcrops");
 		Assert.Equal("tap", Text("Canvas_2/Text"));
-		Assert.Contains("share: twitter \"てすとめっせーじ_TW\"", Run("send Test/TestScript OnTapShareToTwitter", "wait 0.1"));
+		Assert.Contains("share: twitter \"てすとめっせーじ_TW\" image=640x1136", Run("send Test/TestScript OnTapShareToTwitter", "wait 0.1"));
 		Assert.Contains("share: facebook \"てすとめっせーじ_FB\"", Run("send Test/TestScript OnTapShareToFacebook", "wait 0.1"));
 	}
 }

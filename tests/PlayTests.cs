@@ -52,7 +52,7 @@ public class PlayTests : GameTest
 		Assert.Equal(89, GameObject.Find("Footer/Main/Img_Mask/Panel/ScrollView/Content").GetComponent<ItemScrollController>().useCountList[0]);
 		Assert.True(Active("Header/Main/Img_Star/1/Img"));
 		Assert.True(Active("Header/Main/Btn_Finish"));
-		Flicks(40);
+		Flicks(38);
 		Run("wait 5");
 		Assert.True(Active(Failed + "Img_Result_NoTarget"));
 	}
@@ -71,15 +71,18 @@ public class PlayTests : GameTest
 	[Fact]
 	public void J27_OnlyAnItemWithUsesCutsAndNoUsesEndsTheGame()
 	{
+		// Equipped in the footer's order 6, 0, 3, with item 3 selected.
 		Play(8, () =>
 		{
-			Gm.uData.item[0].useCount = 0;
-			Gm.uData.item[3].isHave = Gm.uData.item[3].isEquip = true;
-			Gm.uData.item[3].useCount = 1;
+			Gm.uData.item[0].useCount = Gm.uData.item[6].useCount = 1;
+			Gm.uData.item[3].isHave = Gm.uData.item[3].isEquip = Gm.uData.item[6].isHave = Gm.uData.item[6].isEquip = true;
+			Gm.uData.item[3].useCount = 0;
 		});
 		Flicks(1);
 		Assert.False(Active("MainCanvas/Damage(Clone)"));
 		Run("tap Footer/Main/Img_Mask/Panel/Btn_Right", "wait 1");
+		Flicks(1);
+		Run("drag Footer/Main/Img_Mask/Panel/ScrollView/Content -180 0", "wait 1");
 		Flicks(1);
 		int from = Lines.Count;
 		Run("wait 2");
@@ -118,7 +121,9 @@ public class PlayTests : GameTest
 	public void J30_QuitShowsTheFailedPopupAndOkGoesBack()
 	{
 		Play();
-		Run("tap Header/Main/Btn_Quit", "wait 4");
+		Run("tap Header/Main/Btn_Quit", "wait 0.5");
+		Assert.DoesNotContain(SoundManager.Instance.gameObject.GetComponents<AudioSource>(), s => s.isPlaying && s.clip.name == "main");
+		Run("wait 3.5");
 		Assert.True(Active(Failed + "Btn_Retry_mini"));
 		Assert.False(Active(Failed + "Img_Result_Timeup"));
 		Run("tap " + Failed + "Btn_OK", "wait 3");
@@ -134,6 +139,7 @@ public class PlayTests : GameTest
 		Assert.StartsWith("FPS : ", Text("DebugCanvas/Txt_FPS"));
 		Assert.StartsWith("Rate : ", Text("DebugCanvas/Txt_Rate"));
 		Assert.Equal("Flick       : success", Text("DebugCanvas/Txt_Flick"));
+		Assert.DoesNotContain("exception", Run("scene Item", "wait 1"));
 	}
 
 	[Fact]

@@ -57,6 +57,10 @@ public static class Commands
 			case "flick":
 				float x0 = Num(a[0]), y0 = Num(a[1]), x1 = Num(a[2]), y1 = Num(a[3]);
 				return () => Flick(x0, y0, x1, y1);
+			case "drag":
+				string dragged = string.Join(" ", a, 0, a.Length - 2);
+				float dx = Num(a[a.Length - 2]), dy = Num(a[a.Length - 1]);
+				return () => Drag(dragged, dx, dy);
 			case "pause": return () => Engine.SendApplicationPause(true);
 			case "resume": return Then(() => Engine.SendApplicationPause(false));
 			case "gui": return Then(() => GUI.Click(arg));
@@ -73,6 +77,11 @@ public static class Commands
 	static Action Then(Action act)
 	{
 		return () => { try { act(); } finally { Engine.Frame(); } };
+	}
+
+	static string Dec(float f)
+	{
+		return f.ToString("0.##", CultureInfo.InvariantCulture);
 	}
 
 	static float Num(string s)
@@ -128,6 +137,24 @@ public static class Commands
 		Touch(TouchPhase.Ended, x1, y1);
 	}
 
+	// One finger drags the object at path (a scroll view's content, which ScrollRect moves under the finger) by dx, dy,
+	// 10 pixels a frame: too slow for TouchManager to take it as a flick.
+	static void Drag(string path, float dx, float dy)
+	{
+		GameObject go = Find(path);
+		if (!go) return;
+		RectTransform rt = (RectTransform)go.transform;
+		int frames = Math.Max(1, (int)Math.Ceiling(Math.Max(Math.Abs(dx), Math.Abs(dy)) / 10));
+		float x = Screen.width / 2, y = 100;
+		Touch(TouchPhase.Began, x, y);
+		for (int i = 1; i <= frames; i++)
+		{
+			rt.anchoredPosition += new Vector2(dx, dy) / frames;
+			Touch(TouchPhase.Moved, x + dx * i / frames, y + dy * i / frames);
+		}
+		Touch(TouchPhase.Ended, x + dx, y + dy);
+	}
+
 	static void Show(string path)
 	{
 		if (path == "")
@@ -148,6 +175,11 @@ public static class Commands
 		if (text != null) line += " text=\"" + text.text.Replace("\n", "\\n") + "\"";
 		Image image = Engine.Has<Image>(go);
 		if (image != null && image.sprite) line += " sprite=" + image.sprite.name;
+		Graphic graphic = (Graphic)text ?? image;
+		if (graphic != null && !graphic.color.Equals(Color.white))
+			line += " color=" + Dec(graphic.color.r) + "," + Dec(graphic.color.g) + "," + Dec(graphic.color.b) + "," + Dec(graphic.color.a);
+		foreach (AudioSource source in go.GetComponents<AudioSource>())
+			line += " audio=" + (source.clip ? source.clip.name : "none") + (source.isPlaying ? " playing" : " stopped") + " volume=" + Dec(source.volume);
 		Button button = Engine.Has<Button>(go);
 		if (button != null) line += " button=" + (button.interactable ? "on" : "off");
 		Engine.Print(line);

@@ -189,6 +189,8 @@ public static class Scenes
 
 	static void Logo()
 	{
+		// The analytics plug-in's component sits in the first scene and is kept across scenes.
+		if (!GoogleAnalyticsV3.instance) UnityEngine.Object.DontDestroyOnLoad(new GameObject("GoogleAnalyticsV3").AddComponent<GoogleAnalyticsV3>());
 		LogoDirector d = Director<LogoDirector>("Logo");
 		d._mainCanvas = new GameObject("MainCanvas");
 		Hidden(d._mainCanvas, "Black");

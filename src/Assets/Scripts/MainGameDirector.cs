@@ -481,6 +481,11 @@ public class MainGameDirector : MonoBehaviour
 	}
 
 	/// <summary>
+	/// シーン終了時にデバッグメニューの表示を戻す
+	/// </summary>
+	void OnDestroy(){ debugMenu = false; }
+
+	/// <summary>
 	/// 左削りかす取得
 	/// </summary>
 	public void OnTapShavingsLeft(){

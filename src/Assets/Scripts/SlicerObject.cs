@@ -39,8 +39,8 @@ public class SlicerObject : MonoBehaviour
 		}
 		director.SwitchFinishButton( getStar > 0 );
 
-		// 削り切ったら終了
-		if( tipY <= -TARGET_HEIGHT / 2f ){
+		// 削り切ったら終了（浮動小数の誤差を許す）
+		if( tipY <= -TARGET_HEIGHT / 2f + 0.0001f ){
 			director.EndGame( false, true );
 		}
 	}

@@ -67,6 +67,7 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
+		public int width { get; protected set; }
 		public int height { get; protected set; }
 	}
 
@@ -78,7 +79,7 @@ namespace UnityEngine
 		internal static readonly byte[] _blankPng = Convert.FromBase64String(
 			"iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGP4//8/AAX+Av4N70a4AAAAAElFTkSuQmCC");
 
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.height = height; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
 		public byte[] EncodeToPNG() { return (byte[])_blankPng.Clone(); }

@@ -78,6 +78,7 @@ namespace UnityEngine
 			Time._time += Time.deltaTime;
 			Input._touches = new Touch[0];
 			Input._mouseDown = Input._mouseUp = false;
+			GUI._clicked = null;
 		}
 
 		// The scene's root objects (those kept across loads too), for the host's `show`.

@@ -3,9 +3,9 @@ namespace UnityEngine
 {
 	public static class GUI
 	{
-		private static string _clicked;
+		internal static string _clicked;
 
-		// Host hook: the next GUI.Button drawn with this label reports a click, once.
+		// Host hook: a GUI.Button drawn with this label in the next frame reports a click, once.
 		public static void Click(string label)
 		{
 			_clicked = label;

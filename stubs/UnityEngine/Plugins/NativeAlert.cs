@@ -17,14 +17,23 @@ namespace NativeAlert
 {
 	public static class AndroidNativeAlert
 	{
+		private static string[] _buttons;
+
 		public static void ShowAlert(string title, string message, params string[] buttons)
 		{
+			_buttons = buttons;
 			Engine.Print("alert: " + title + " / " + message.Replace("\n", "\\n") + " [" + string.Join("] [", buttons) + "]");
 		}
 
-		// Host hook: the user taps this button of the alert.
+		// Host hook: the user taps this button of the open alert, which closes it.
 		public static void Answer(string button)
 		{
+			if (_buttons == null || Array.IndexOf(_buttons, button) < 0)
+			{
+				Engine.Print("player: no open alert with " + button);
+				return;
+			}
+			_buttons = null;
 			NativeAlertListener.Finish(button);
 		}
 	}
