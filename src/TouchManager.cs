@@ -57,7 +57,7 @@ public class TouchManager : MonoBehaviour
 
 	void Awake()
 	{
-		dpiRate = Screen.dpi / 160;
+		dpiRate = Screen.dpi > 0 ? Screen.dpi / 160 : 1;
 	}
 
 	void Update ()
@@ -153,13 +153,13 @@ public class TouchManager : MonoBehaviour
 						} else if (angle <= 67.5f && angle > 22.5f)
 						{
 							dir = TouchManager.flickDir.rightup;
-						} else if (angle <= 87f && angle > 67.5f)
+						} else if (angle <= 112.5f && angle > 67.5f)
 						{
 							dir = TouchManager.flickDir.up;
-						} else if (angle <= 165.5f && angle > 87f)
+						} else if (angle <= 157.5f && angle > 112.5f)
 						{
 							dir = TouchManager.flickDir.leftup;
-						} else if (angle <= 202.5f && angle > 165.5f)
+						} else if (angle <= 202.5f && angle > 157.5f)
 						{
 							dir = TouchManager.flickDir.left;
 						} else if (angle <= 247.5f && angle > 202.5f)

@@ -41,6 +41,8 @@ public class Transition_MainGame_UnityAds : TransitionCommon {
 		if ( Advertisement.IsReady("rewardedVideoZone") ) {
 			var options = new ShowOptions {resultCallback = resAds};
 			Advertisement.Show("rewardedVideoZone", options);
+		} else {
+			resAds( ShowResult.Failed );
 		}
 	}
 #else

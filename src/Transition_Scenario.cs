@@ -54,7 +54,7 @@ public class Transition_Scenario :TransitionScene {
 			ScenesManager.Instance.ChangeScene( ScenesManager.Scenes.StageSelect, ScenesManager.Menues.None, true );
 
 
-			if (gameManager.selectScenario != 7) {
+			if (gameManager.selectScenario != 0 && gameManager.selectScenario != 7) {
 				gameManager.uData.stage[ ( ( gameManager.selectScenario - 1 ) * 8 ) ].isOpen = true;
 
 				//今回読んだストーリー考慮版スクロール位置の記録.

@@ -24,6 +24,7 @@ public abstract class GameTest : IDisposable
 		GameManager.sharedInstance = new GameManager();
 		MainGameDirector.debugMenu = false;
 		Advertisement.nextResult = ShowResult.Finished;
+		Advertisement.ready = true;
 	}
 
 	public void Dispose()

@@ -77,6 +77,23 @@ public class LibraryJobTests : GameTest
 	}
 
 	[Fact]
+	public void SpriteAnimationWithoutLoopStopsAtItsLastSprite()
+	{
+		GameObject go = new GameObject("Anim");
+		go.SetActive(false);
+		SpriteAnimationController anim = go.AddComponent<SpriteAnimationController>();
+		anim.sprites.AddRange(new[] { "a", "b", "c" }.Select(n => Resources.Load<Sprite>(n)));
+		anim.animSpeed = 0.1f;
+		anim.onAwake = true;
+		go.SetActive(true);
+		for (int i = 0; i < 3; i++)
+		{
+			Run("wait 0.15");
+			Assert.Equal(i == 0 ? "b" : "c", go.GetComponent<Image>().sprite.name);
+		}
+	}
+
+	[Fact]
 	public void J37_TestSceneButtonAndShares()
 	{
 		Run("scene Test", "gui adcrops");

@@ -68,7 +68,9 @@ public class MapTests : GameTest
 		Assert.False(Active("PopupCanvas/ConfirmHeartRecovery"));
 		Run("ad Skipped", "tap Header/Btn_Recover", "tap PopupCanvas/ConfirmHeartRecovery/Btn_OK");
 		Assert.True(Active("PopupCanvas/FailedHeartRecovery"));
-		Run("tap PopupCanvas/FailedHeartRecovery/Btn_OK", "ad Finished", "tap Header/Btn_Recover", "tap PopupCanvas/ConfirmHeartRecovery/Btn_OK");
+		Run("tap PopupCanvas/FailedHeartRecovery/Btn_OK", "ad NotReady", "tap " + C + "Area_1/Stage_1/Img_Base", "tap PopupCanvas/ConfirmHeartRecovery/Btn_OK");
+		Assert.True(Active("PopupCanvas/FailedHeartRecovery"));
+		Run("tap PopupCanvas/FailedHeartRecovery/Btn_OK", "ad Finished", "wait 0.1", "tap Header/Btn_Recover", "tap PopupCanvas/ConfirmHeartRecovery/Btn_OK");
 		Assert.Equal(0, Gm.uData.heart);
 		Run("tap PopupCanvas/CompHeartRecovery/Btn_OK");
 		Assert.False(Active("PopupCanvas/CompHeartRecovery"));

@@ -43,6 +43,18 @@ public class PlayTests : GameTest
 	}
 
 	[Fact]
+	public void TappingTheIntroEndsItAndReadyGoFollows()
+	{
+		Play(3);
+		Run("send MainGame/MainGameScript OnTapIntroScreen", "wait 1.5");
+		Assert.False(Active("PopupCanvas/Intro"));
+		Assert.True(Active("MainCanvas/Img_Ready"));
+		Run("wait 2.5");
+		Flicks(1);
+		Assert.True(Active("MainCanvas/Damage(Clone)"));
+	}
+
+	[Fact]
 	public void J25_FlicksCutTheTargetUntilItIsGone()
 	{
 		Play(8, () => Gm.uData.item[0].useCount = 99);
@@ -128,6 +140,17 @@ public class PlayTests : GameTest
 		Assert.False(Active(Failed + "Img_Result_Timeup"));
 		Run("tap " + Failed + "Btn_OK", "wait 3");
 		Assert.Equal("StageSelect", Scene);
+	}
+
+	[Fact]
+	public void BladeBreakKeepsItsPopupWhenTheUsesRunOut()
+	{
+		Play();
+		Run("send MainGame/MainGameScript BladeBreak", "wait 1");
+		GameObject.Find("Footer/Main/Img_Mask/Panel/ScrollView/Content").GetComponent<ItemScrollController>().useCountList[0] = 0;
+		Run("wait 1");
+		Assert.True(Active(Failed + "Img_Result_ItemBreak"));
+		Assert.False(Active(Failed + "Img_Result_NoItem"));
 	}
 
 	[Fact]

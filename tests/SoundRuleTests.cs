@@ -107,6 +107,54 @@ public class SoundRuleTests : GameTest
 	}
 
 	[Fact]
+	public void FadeAndStopActOnTheLineThatPlays()
+	{
+		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefab/SoundManager"));
+		SoundManager sm = SoundManager.Instance;
+		GlobalRoot.create();
+		sm.PlayBGM("MainGame/bgm/faq");
+		sm.StopBGM(true);
+		Run("wait 0.5");
+		Assert.InRange(Array.Find(sm.gameObject.GetComponents<AudioSource>(), a => a.isPlaying).volume, 0.1f, 0.9f);
+		Run("wait 2");
+		sm.PlayBGM("MainGame/bgm/faq");
+		sm.PreserveBGM("MainGame/bgm/hurryup");
+		sm.StopAndPlayBGM(false, 0f);
+		Run("wait 0.1");
+		Assert.Equal("hurryup", Playing());
+		sm.StopBGM(false);
+		Run("wait 0.1");
+		Assert.Null(Playing());
+	}
+
+	[Fact]
+	public void MusicPausedTwiceGoesOnAfterTheSecondUnpause()
+	{
+		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefab/SoundManager"));
+		GlobalRoot.create();
+		ScenesMusic music = new ScenesMusic(1);
+		music.play(0, "MainGame/bgm/faq");
+		music.update(16);
+		music.pause();
+		music.pause();
+		music.unpause();
+		Assert.Null(Playing());
+		music.unpause();
+		Assert.Equal("faq", Playing());
+	}
+
+	[Fact]
+	public void AManagerWithoutEffectsPlaysMusicAndASecondOneGoes()
+	{
+		GlobalRoot.create();
+		new GameObject("Empty").AddComponent<SoundManager>().PlayBGM("MainGame/bgm/faq");
+		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefab/SoundManager"));
+		Assert.DoesNotContain("exception:", Run("wait 0.1"));
+		Assert.Equal("faq", Playing());
+		Assert.False(Active("SoundManager(Clone)"));
+	}
+
+	[Fact]
 	public void LoopedMusicStartsAgainAtItsEnd()
 	{
 		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefab/SoundManager"));

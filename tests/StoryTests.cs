@@ -42,6 +42,9 @@ public class StoryTests : GameTest
 		Run("wait 6", "tap MainCanvas/Btn_Back", "wait 2");
 		Assert.Equal("Tutorial", Scene);
 		Assert.True(DataManager.LoadData() && Gm.uData.scenario[0].isRead);
+		// Read again, it goes back to the map.
+		Assert.DoesNotContain("exception:", Run("scene Scenario", "wait 6", "tap MainCanvas/Btn_Back", "wait 2"));
+		Assert.Equal("StageSelect", Scene);
 	}
 
 	[Fact]

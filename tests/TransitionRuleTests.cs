@@ -17,6 +17,7 @@ public class TransitionRuleTests : GameTest
 		protected override void onCont() { Log += _n + ":cont "; }
 		protected override void onWork(int dt) { Log += _n + ":work "; if (Work != null) Work(); }
 		protected override void onWait(int dt) { Log += _n + ":wait "; }
+		protected override bool onBot(int dt) { Log += _n + ":bot "; return true; }
 		protected override float onDetectProgress() { return P; }
 	}
 
@@ -43,7 +44,7 @@ public class TransitionRuleTests : GameTest
 		Assert.True(_a.addModal(b));
 		Assert.Equal("a< a:break b< ", F.Log);
 		Assert.False(_a.Active);
-		Assert.True(_a.Busy && b.OnModal && b.Parent == _a);
+		Assert.True(_a.Busy && b.OnModal && b.Parent == _a && b.Active);
 		Assert.False(_a.addModal(b));
 		Assert.Equal("b:work a:wait ", Tick());
 		b.close();
@@ -83,6 +84,23 @@ public class TransitionRuleTests : GameTest
 		Assert.Equal("d:work ", Tick());
 		_m.stepTo(new F("f"));
 		Assert.Equal("d>f f<d ", Tick());
+	}
+
+	[Fact]
+	public void ManagerRunsFieldsAddedBeforeItsMainOneRestartsHaltedOnesAndAsksTheBot()
+	{
+		TransitionManager m = new TransitionManager();
+		F b = new F("b");
+		m.addModal(b);
+		F.Log = "";
+		m.update(16);
+		Assert.Equal("b:work ", F.Log);
+		_a.close();
+		Tick();
+		_m.stepTo(_a);
+		Assert.Equal("a:work ", Tick());
+		_m.Bot = true;
+		Assert.Equal("a:bot a:work ", Tick());
 	}
 
 	[Fact]

@@ -71,8 +71,8 @@ public class TransitionField
 				if(_on_modal)
 				{
 					// モーダルでここに来た場合、親のBusy状態を見る
-					if(Parent.Busy)
-						return false;	// 親が稼働中はfalse
+					if(Parent.Busy == false)
+						return false;	// 親が稼働していなければfalse
 				}
 				else
 				{
@@ -237,7 +237,7 @@ public class TransitionField
 		_step._range_done = _range_done + StepWeight;
 		if(_step._range_done > Distance)
 		{
-			len = _step._range_done - Distance;
+			len = Distance - _range_done;
 			_step._range_done = Distance;
 		}
 
@@ -349,6 +349,7 @@ public class TransitionField
 			break;
 		case Phase.Busy:
 		case Phase.Halt:
+			_phase = Phase.Busy;
 			onReset(prev);
 			break;
 		default:
@@ -629,7 +630,7 @@ public class TransitionManager
 	{
 		if(_curField == null)
 		{
-			_subField.Enqueue(src);
+			addSub(src);
 			return true;
 		}
 		return _curField.addModal(src,weight);
@@ -642,7 +643,7 @@ public class TransitionManager
 	{
 		if(_curField == null)
 		{
-			_subField.Enqueue(src);
+			addSub(src);
 			return true;
 		}
 		return _curField.addModeless(src);
@@ -655,13 +656,14 @@ public class TransitionManager
 	 */
 	public void update(int dt)
 	{
-		if(_curField == null)return;
-
-		bool bot = false;
+		bool bot = Bot;
 		
-		_curField.update(dt,ref bot);
+		if(_curField != null)
+		{
+			_curField.update(dt,ref bot);
 		
-		_curField = _curField.checkNext();
+			_curField = _curField.checkNext();
+		}
 
 		int len_sub = _subField.Count;
 		for(int i = 0;i < len_sub;i++)

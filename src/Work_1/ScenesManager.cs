@@ -42,7 +42,6 @@ public class ScenesManager : MonoBehaviour
 	public GameObject		_goFader;
 	TransitionManager		_transition = new TransitionManager();
 	ScenesMusic				_music = new ScenesMusic(Enum.GetValues(typeof(MusicChannel)).Length);
-	MusicChannel			_channel;
 
 	void Awake()
 	{
@@ -68,7 +67,6 @@ public class ScenesManager : MonoBehaviour
 
 	public void switchMusicChannel(MusicChannel ch)
 	{
-		_channel = ch;
 		_music.setChannel((int)ch);
 	}
 
@@ -90,6 +88,5 @@ public class ScenesManager : MonoBehaviour
 	public void stopMusic(MusicChannel ch)
 	{
 		_music.stop((int)ch);
-		if(ch == _channel) _music.stop();
 	}
 }

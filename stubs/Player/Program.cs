@@ -66,8 +66,9 @@ public static class Commands
 			case "gui": return Then(() => GUI.Click(arg));
 			case "alert": return Then(() => AndroidNativeAlert.Answer(arg));
 			case "ad":
+				if (arg == "NotReady") return () => Advertisement.ready = false;
 				ShowResult result = (ShowResult)Enum.Parse(typeof(ShowResult), arg, true);
-				return () => Advertisement.nextResult = result;
+				return () => { Advertisement.ready = true; Advertisement.nextResult = result; };
 			case "show": return () => Show(arg);
 		}
 		return () => Engine.Print("player: unknown command " + line);

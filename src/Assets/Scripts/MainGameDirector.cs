@@ -98,6 +98,8 @@ public class MainGameDirector : MonoBehaviour
     // 演出制御用
     private bool isFirstAnim = true;								// 一番最初の演出が終わったかどうか
 	private bool isSecondAnim;										// 3秒後の演出開始を管理
+	private bool isTapIntro;										// イントロがタップされたか
+	private Coroutine introCoroutine;								// イントロの終了待ち
 	private bool isPlaying = true;									// プレイ中(または一時停止中)かどうか
 	private List<int> commonIDList_ = new List<int>();
 	private List<ItemInfo> mainItemList_ = new List<ItemInfo>();
@@ -386,7 +388,7 @@ public class MainGameDirector : MonoBehaviour
             {
                 _flickObj.transform.SetPositionY(0.42f);
                 isSecondAnim = true;
-                StartCoroutine(Wait4Intro());
+                introCoroutine = StartCoroutine(Wait4Intro());
             }
         }
         else
@@ -395,7 +397,7 @@ public class MainGameDirector : MonoBehaviour
             {
                 _flickObj.transform.SetPositionY(0f);
                 isSecondAnim = true;
-                StartCoroutine(Wait4Intro());
+                introCoroutine = StartCoroutine(Wait4Intro());
             }
         }
         
@@ -406,7 +408,9 @@ public class MainGameDirector : MonoBehaviour
 	/// </summary>
 	public void OnTapIntroScreen(){
 		_popupCanvas.transform.FindChild("Intro").GetComponent<Animator>().SetTrigger ("TrigOut");
-		StartCoroutine (Wait4Intro ());
+		StopCoroutine (introCoroutine);
+		isTapIntro = true;
+		introCoroutine = StartCoroutine (Wait4Intro ());
 	}
 	/// <summary>
 	/// イントロの終了を待つ
@@ -415,7 +419,7 @@ public class MainGameDirector : MonoBehaviour
 	private IEnumerator Wait4Intro(){
 		_header.transform.FindChild("Main/Btn_Quit").GetComponent<Button>().interactable = false;
 		_popupCanvas.transform.FindChild("Intro").gameObject.SetActive(true);
-		yield return new WaitForSeconds(3f);
+		if( !isTapIntro ) yield return new WaitForSeconds(3f);
 		_popupCanvas.transform.FindChild("Intro").GetComponent<Animator>().SetTrigger ("TrigOut");
 		yield return new WaitForSeconds(1f);
 		_popupCanvas.transform.FindChild("Intro").gameObject.SetActive(false);
@@ -766,6 +770,7 @@ public class MainGameDirector : MonoBehaviour
         _popupCanvas.transform.FindChild("Failed/Img_Result_Timeup").gameObject.SetActive( false );
 		TouchManager.sharedInstance.SetEnable( false );
 		TrailManager.SetEnable( false );
+		isPlaying = false;
 		isResult = false;
 		_transition.popupFailed();
 	}

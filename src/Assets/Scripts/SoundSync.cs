@@ -55,7 +55,7 @@ public class SoundSyncFrame
 
 	public void skip(int msec)
 	{
-		this._curloc += this._sound.Frequency * msec / 1000;
+		this._curloc += (int)((long)this._sound.Frequency * msec / 1000);
 	}
 
 	public int extract()

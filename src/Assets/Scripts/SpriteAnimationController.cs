@@ -47,7 +47,7 @@ public class SpriteAnimationController : MonoBehaviour {
 	}
     
     void Update(){
-        if(enable&&!isPlaying){
+        if(enable&&isLoop&&!isPlaying){
     	    StartCoroutine(StepAnimation());		
     	    isPlaying = true;
         }

@@ -109,7 +109,7 @@ public class SoundManager : MonoBehaviour
 
 	void Awake()
 	{
-		if(Instance != null) { Debug.LogWarning("SoundManager dubbed"); return;}
+		if(Instance != null) { Debug.LogWarning("SoundManager dubbed"); Destroy(gameObject); return;}
 		Instance = this;
 		if (_goMyself == null){
 			DontDestroyOnLoad(gameObject);
@@ -122,10 +122,11 @@ public class SoundManager : MonoBehaviour
 		this._bgmPlayingLine = 0;
 		Progress = 0.0f;
 		
+		// BGM用のAudioSource生成
+		for(int i=0;i<_bgmCtrlArr.Length;++i) { _bgmCtrlArr[i] = new BGMController(gameObject); }
+
 		if(_se.Count != 0 || _VOICE.Length != 0) {
 
-			// BGM用のAudioSource生成
-			for(int i=0;i<_bgmCtrlArr.Length;++i) { _bgmCtrlArr[i] = new BGMController(gameObject); }
 			// 25同時発音数
 			for(int i=0;i<Polyphony;++i) { _seCtrlList.Add(new SEController(gameObject)); }
 			
@@ -181,7 +182,7 @@ public class SoundManager : MonoBehaviour
 			foreach(VoiceController ctrl in _voiceCtrlList)  { ctrl.IsMute = _isMute;}
 
 			// ボリューム変更
-			foreach(BGMController ctrl in _bgmCtrlArr) { ctrl.Volume = _BGMVolume2; }
+			foreach(BGMController ctrl in _bgmCtrlArr) { ctrl.Volume = (ctrl == _bgmCtrlArr[0]) ? _BGMVolume1 : _BGMVolume2; }
 			foreach(SEController  ctrl in _seCtrlList)  { if(ctrl.IsPlaying == false) if(ctrl.IsAllocated == true) ctrl.Volume = _SEVolume; }
 			foreach(VoiceController ctrl in _voiceCtrlList)  { ctrl.Volume = _VOICEVolume;}
 		}
@@ -283,6 +284,7 @@ public class SoundManager : MonoBehaviour
 
 			_bgmCtrlArr[newBGMPlayingLine].Play(delay);
 			_bgmCtrlArr[oldBGMPlayingLine].Stop();
+			this._bgmPlayingLine = newBGMPlayingLine;
 		}
 	}
 	
@@ -661,6 +663,7 @@ public class SoundManager : MonoBehaviour
 		}
 
 		_bgmCtrlArr[newBGMPlayingLine].Play(delay);
+		this._bgmPlayingLine = newBGMPlayingLine;
 
 		while(duration > currentTime) {
 			currentTime += Time.fixedDeltaTime;

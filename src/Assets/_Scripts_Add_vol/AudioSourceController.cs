@@ -146,6 +146,10 @@ public class AudioSourceController
     public void Destroy()
     {
         ReleaseLow();
+        if (_source != null)
+        {
+            Object.Destroy(_source);
+        }
         _source = null;
 
         _curPhase = Phase.ABANDON;

@@ -141,6 +141,12 @@ public class ScenesMusic
 
         // 再生シグナルの無効化
         _setting[ch]._playsig = false;
+
+        // 再生中のチャンネルならBGMの停止
+        if (_channel == ch)
+        {
+            stop();
+        }
     }
 
     /// <summary>
@@ -188,8 +194,8 @@ public class ScenesMusic
         // 一時停止解除：デクリメント
         _paused--;
 
-        // 停止中
-        if (_inhibit > 0)
+        // 停止中・一時停止中
+        if (_inhibit > 0 || _paused > 0)
         {
             return;
         }

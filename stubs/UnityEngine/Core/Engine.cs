@@ -52,6 +52,8 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			_frame++;
+			// What was destroyed between frames (by the host, a command or a scene's Awake) is gone before this one, as in Unity.
+			DestroyPending();
 			List<Behaviour> all = All();
 			foreach (Behaviour b in all)
 				if (!b._started && Live(b)) { b._started = true; Call(b, "Start"); }
@@ -63,12 +65,7 @@ namespace UnityEngine
 				if (Live(b)) Call(b, "OnGUI");
 			foreach (Coroutine c in _coroutines.FindAll(c => c._wait is WaitForEndOfFrame))
 				if (!c._done) Step(c);
-			while (_toDestroy.Count > 0)
-			{
-				Object[] list = _toDestroy.ToArray();
-				_toDestroy.Clear();
-				foreach (Object o in list) DestroyNow(o);
-			}
+			DestroyPending();
 			if (_pendingScene != null)
 			{
 				string name = _pendingScene;
@@ -79,6 +76,16 @@ namespace UnityEngine
 			Input._touches = new Touch[0];
 			Input._mouseDown = Input._mouseUp = false;
 			GUI._clicked = null;
+		}
+
+		static void DestroyPending()
+		{
+			while (_toDestroy.Count > 0)
+			{
+				Object[] list = _toDestroy.ToArray();
+				_toDestroy.Clear();
+				foreach (Object o in list) DestroyNow(o);
+			}
 		}
 
 		// The scene's root objects (those kept across loads too), for the host's `show`.

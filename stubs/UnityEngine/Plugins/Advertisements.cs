@@ -1,4 +1,4 @@
-// Stand-in for the Unity Ads plug-in (UnityEngine.Advertisements): every ad is ready and reports the host's result.
+// Stand-in for the Unity Ads plug-in (UnityEngine.Advertisements): every ad is ready unless the host says none is, and reports the host's result.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -14,10 +14,12 @@ namespace UnityEngine.Advertisements
 	{
 		// Host hook: what the next ads report.
 		public static ShowResult nextResult = ShowResult.Finished;
+		// Host hook: false while no ad is loaded (no network).
+		public static bool ready = true;
 
 		public static bool IsReady(string zoneId)
 		{
-			return true;
+			return ready;
 		}
 
 		public static void Show(string zoneId, ShowOptions options)

@@ -264,6 +264,10 @@ public class StageSelectDirector : MonoBehaviour
 		NativeAlertListener.onFinish -= OnAlertFinish;
 	}
 
+	private void OnDestroy() {
+		NativeAlertListener.onFinish -= OnAlertFinish;
+	}
+
 	private IEnumerator ShowInterstitial() {
 		yield return new WaitForSeconds (3f);
 		_adsManager.ShowInterstitial ();

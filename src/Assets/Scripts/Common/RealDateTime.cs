@@ -68,14 +68,14 @@ public class SharedRealTime
 	public void reset()
 	{
 		_downsizer.cleanup();
-		_curTime = DateTime.Now;
+		_curTime = DateTime.UtcNow;
 		_realTime = 0;
 		_deltaTime = 0;
 	}
 
 	public void update()
 	{
-		var	timeNow = DateTime.Now;
+		var	timeNow = DateTime.UtcNow;
 		var timeSpan = ( timeNow - _curTime ).Ticks;
 		_curTime = timeNow;
 

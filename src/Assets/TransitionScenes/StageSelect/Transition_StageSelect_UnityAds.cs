@@ -49,6 +49,10 @@ public class Transition_StageSelect_UnityAds : TransitionCommon
             option.resultCallback = resAds;
             Advertisement.Show("rewardedVideoZone", option);
         }
+        else
+        {
+            resAds(ShowResult.Failed);
+        }
 
     }
 

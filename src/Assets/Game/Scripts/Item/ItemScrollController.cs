@@ -201,7 +201,7 @@ public class ItemScrollController : MonoBehaviour
 		}
 
 		//もう使うアイテムがないか
-		bool useZero = true;
+		bool useZero = useCountList.Count > 0;
 		foreach(int count in useCountList)
 		{
 			if(count != 0)
@@ -348,7 +348,7 @@ public class ItemScrollController : MonoBehaviour
 
 			//もう下がるやつ
 			scrollItemList[scrollIndex_temp].localScale = new Vector2(Mathf.Lerp(scrollItemList[scrollIndex_temp].localScale.x, 0.8f, 0.3f),Mathf.Lerp(scrollItemList[scrollIndex_temp].localScale.y, 0.8f, 0.2f));
-			if(scrollItemList[scrollIndex_temp].localScale.x >= 0.75f)
+			if(scrollIndex == scrollIndex_temp || scrollItemList[scrollIndex_temp].localScale.x <= 0.85f)
 			{
 				isScaleDown = true;
 			}

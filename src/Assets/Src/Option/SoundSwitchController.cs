@@ -13,6 +13,7 @@ public class SoundSwitchController : MonoBehaviour
         {
             GetComponent<ExtendButton>().SwitchSprite(0);
 
+            SoundManager.Instance.VolumeBGM1 = 1;
             SoundManager.Instance.VolumeBGM2 = 1;
             SoundManager.Instance.VolumeSE = 1;
         }
@@ -20,6 +21,7 @@ public class SoundSwitchController : MonoBehaviour
         {
             GetComponent<ExtendButton>().SwitchSprite(1);
 
+            SoundManager.Instance.VolumeBGM1 = 0;
             SoundManager.Instance.VolumeBGM2 = 0;
             SoundManager.Instance.VolumeSE = 0; 
         } 
@@ -33,6 +35,7 @@ public class SoundSwitchController : MonoBehaviour
         {
 			GetComponent<ExtendButton>().SwitchSprite(1);
 
+			SoundManager.Instance.VolumeBGM1 = 0;
 			SoundManager.Instance.VolumeBGM2 = 0;
 			SoundManager.Instance.VolumeSE = 0;
         }
@@ -40,6 +43,7 @@ public class SoundSwitchController : MonoBehaviour
         {
 			GetComponent<ExtendButton>().SwitchSprite(0);
 
+			SoundManager.Instance.VolumeBGM1 = 1;
 			SoundManager.Instance.VolumeBGM2 = 1;
 			SoundManager.Instance.VolumeSE = 1;
         }
