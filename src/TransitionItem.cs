@@ -74,17 +74,17 @@ public class Transition_Item :TransitionScene {
 		if ( _director.nowPage == num + 1 ) return false;
 
 
-		int temp = 0;
-		bool doLt = false;
+		int moveCount = 0;
+		bool isRight = false;
 		if ( _director.nowPage > num ) {
-			temp = _director.nowPage - ( num + 1 );
+			moveCount = _director.nowPage - ( num + 1 );
 		} else {
-			temp = ( num + 1 ) - _director.nowPage;
-			doLt = true;
+			moveCount = ( num + 1 ) - _director.nowPage;
+			isRight = true;
 		}
 
 
-		_director.OnTapPagination( doLt, temp );
+		_director.OnTapPagination( isRight, moveCount );
 		return false;
 	}
 

@@ -90,7 +90,7 @@ public class Transition_MainGame_ViewMode :TransitionCommon {
 		_mainCanvas.findChild("StageClear", false).gameObject.SetActive(false);
 
 		int getStar = GameObject.Find ("MainGame/Slicer").GetComponent<SlicerObject> ().getStar;
-		int ramd = Random.Range (0, 5);
-		int adcropsNum = ramd + ((getStar - 1) * 5);
+		int rand = Random.Range (0, 5);
+		int adcropsNum = rand + ((getStar - 1) * 5);
 	}
 }

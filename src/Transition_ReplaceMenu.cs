@@ -3,7 +3,7 @@ using UnityEngine;
 public class Transition_ReplaceMenu : Transition_Interscene
 {
 	GameObject						_old;
-	Transition_ReplaceMenu_Load		_abui;
+	Transition_ReplaceMenu_Load		_loader;
 	
 	public Transition_ReplaceMenu(GameObject old,ScenesManager.Menues menu,bool fade) : base(ScenesManager.Scenes.StageSelect,menu,fade)
 	{
@@ -14,9 +14,9 @@ public class Transition_ReplaceMenu : Transition_Interscene
 	{
 		base.onReset(prev);
 		
-		_abui = new Transition_ReplaceMenu_Load(_menu);
+		_loader = new Transition_ReplaceMenu_Load(_menu);
 		
-		addModal(_abui);
+		addModal(_loader);
 	}
 	
 	protected override void onCont()
@@ -29,9 +29,9 @@ public class Transition_ReplaceMenu : Transition_Interscene
 		
 		base.onCont();
 		
-		if(Transition_Interscene.Abort == false && _abui._prefab != null)
+		if(Transition_Interscene.Abort == false && _loader._prefab != null)
 		{
-			GameObject.Instantiate(_abui._prefab);
+			GameObject.Instantiate(_loader._prefab);
 		}
 		
 		Resources.UnloadUnusedAssets();

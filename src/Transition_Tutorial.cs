@@ -66,20 +66,20 @@ public class Transition_Tutorial : TransitionScene
 		if(checkActive() == false) return false;
 		if(_director.nowPage == (num + 1)) return false;
 
-		int count = 0;
-		bool isBack = false;
+		int moveCount = 0;
+		bool isRight = false;
 
 		if(_director.nowPage > num)
 		{
-			count = _director.nowPage - (num + 1);
+			moveCount = _director.nowPage - (num + 1);
 		}
 		else
 		{
-			count = (num + 1) - _director.nowPage;
-			isBack = true;
+			moveCount = (num + 1) - _director.nowPage;
+			isRight = true;
 		}
 
-		_director.OnTapPagination(isBack,count);
+		_director.OnTapPagination(isRight,moveCount);
 
 		return false;
 	}

@@ -65,7 +65,7 @@ public class PlayRuleTests : GameTest
 		GameObject gauge = GameObject.Find("MainCanvas/Img_PowerGauge_System");
 		Func<string> cut = () =>
 		{
-			d.ShapenCalc(isc, target, TouchManager.flickDir.leftup, GameObject.Find("MainGame/Slicer"));
+			d.SharpenCalc(isc, target, TouchManager.flickDir.leftup, GameObject.Find("MainGame/Slicer"));
 			Transform c = d._mainCanvas.transform;
 			return c.GetChild(c.childCount - 2).GetComponent<DamageController>().damage + "/" + c.GetChild(c.childCount - 1).GetComponent<Image>().sprite.name + "/" + Math.Round(d._vertexCube.transform.localPosition.y * 1000);
 		};

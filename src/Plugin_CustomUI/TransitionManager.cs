@@ -26,7 +26,7 @@ public class TransitionField
 	protected float StepWeight = 1f;
 	protected float Distance = 1f;
 	internal float _range_done = 0f;
-	internal float _modal_toral = 0f;
+	internal float _modal_total = 0f;
 	internal float _modal_done = 0f;
 	internal float _modal_weight = 1f;
 	
@@ -118,7 +118,7 @@ public class TransitionField
 			// 自分の進度
 			float me = this.onDetectProgress();
 
-			if(0f >= _modal_toral)
+			if(0f >= _modal_total)
 				return me;		// モーダルの集計値が無い場合は自身の進度を返す
 
 			float kids = _modal_done;
@@ -127,9 +127,9 @@ public class TransitionField
 				kids += (p.Progress * p._modal_weight * p.StepWeight)
 						/ p.Distance;
 			}
-			if(kids > _modal_toral)kids = _modal_toral;
+			if(kids > _modal_total)kids = _modal_total;
 
-			kids /= _modal_toral;
+			kids /= _modal_total;
 
 			return me * ProgressWeight + kids * (1f - ProgressWeight);
 		}
@@ -157,8 +157,8 @@ public class TransitionField
 			_range_done = Distance;
 			_parent._modal_done += ((_modal_weight * len)
 			                        / Distance);
-			if(_parent._modal_done > _parent._modal_toral)
-				_parent._modal_done = _parent._modal_toral;
+			if(_parent._modal_done > _parent._modal_total)
+				_parent._modal_done = _parent._modal_total;
 		}
 		
 		destroy();
@@ -245,8 +245,8 @@ public class TransitionField
 		{
 			_parent._modal_done += ((_modal_weight * len)
 			                        / Distance);
-			if(_parent._modal_done > _parent._modal_toral)
-				_parent._modal_done = _parent._modal_toral;
+			if(_parent._modal_done > _parent._modal_total)
+				_parent._modal_done = _parent._modal_total;
 		}
 
 		foreach(TransitionField p in _modeless)
@@ -282,7 +282,7 @@ public class TransitionField
 
 		_modal.Enqueue(src);
 		src._modal_weight = weight;
-		_modal_toral += weight;
+		_modal_total += weight;
 		src._on_modal = true;
 		src._parent = this;
 		src.start(null);

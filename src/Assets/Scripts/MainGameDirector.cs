@@ -880,12 +880,12 @@ public class MainGameDirector : MonoBehaviour
 		canvas.FindChild("Img_Title").gameObject.SetActive( true );
 		yield return new WaitForSeconds( 0.5f );
 		canvas.FindChild("Image/Img_Filter").gameObject.SetActive( true );
-		CulDropItem();
+		CalcDropItem();
 	}
 	/// <summary>
 	/// プレイ結果画面で獲得したアイテムを入手対象を格納する配列に入れる
 	/// </summary>
-	private void CulDropItem(){
+	private void CalcDropItem(){
 		Transform popup = _popupCanvas.transform.FindChild("Clear");
 		if( !isResult ){
 			popup = _popupCanvas.transform.FindChild("Failed");
@@ -1000,7 +1000,7 @@ public class MainGameDirector : MonoBehaviour
 			}
 			StartCoroutine( Wait4KissMarkAnim( popup, star ) );
 		} else {
-			CulDropItem();
+			CalcDropItem();
 		}
 	}
 	/// <summary>
@@ -1341,7 +1341,7 @@ public class MainGameDirector : MonoBehaviour
 	}
 
     // 削り判定
-	public void ShapenCalc( ItemScrollController item, SharpenObject target, TouchManager.flickDir dir, GameObject slicer ){
+	public void SharpenCalc( ItemScrollController item, SharpenObject target, TouchManager.flickDir dir, GameObject slicer ){
 		float hardness = target.hardness;
 		float attack = item.equipList[item.selectItemIndex].attack;
 		float result = 0f;

@@ -25,7 +25,7 @@ public class SharpenObject : MonoBehaviour, IFlickReceiver
 		if( director.isPause || director.isResult || item.useCountList[item.selectItemIndex] <= 0 ){
 			return;
 		}
-		director.ShapenCalc( item, this, dir, GameObject.Find("MainGame/Slicer") );
+		director.SharpenCalc( item, this, dir, GameObject.Find("MainGame/Slicer") );
 		director.CountFlick( 1 );
 
 		// フリックした方向へ回し、跳ねさせる

@@ -584,7 +584,7 @@ public class SoundManager : MonoBehaviour
 	private IEnumerator FadeoutVoice(float duration)
 	{
 		float currentTime = 0.0f;
-		float waiteTime = 0.02f;
+		float waitTime = 0.02f;
 
 		float firstVol = VolumeVOICE;
 
@@ -596,7 +596,7 @@ public class SoundManager : MonoBehaviour
 				VolumeVOICE = 0.0f;
 			}
 
-			yield return new WaitForSeconds(waiteTime);
+			yield return new WaitForSeconds(waitTime);
 			isFadeEnd = false;
 		}
 
@@ -609,7 +609,7 @@ public class SoundManager : MonoBehaviour
 	private IEnumerator Fadeout(float duration)
 	{
 		float currentTime = 0.0f;
-		float waiteTime = 0.02f;
+		float waitTime = 0.02f;
 		
 		float firstVol = (this._bgmPlayingLine == 0) ? VolumeBGM1 : VolumeBGM2;
 		
@@ -628,7 +628,7 @@ public class SoundManager : MonoBehaviour
 					VolumeBGM2 = 0.0f;
 				}
 			}
-			yield return new WaitForSeconds(waiteTime);
+			yield return new WaitForSeconds(waitTime);
 			isFadeEnd = false;
 		}
 
@@ -646,7 +646,7 @@ public class SoundManager : MonoBehaviour
 	private IEnumerator Crossfade(float duration)
 	{
 		float currentTime = 0.0f;
-		float waiteTime = 0.02f;
+		float waitTime = 0.02f;
 		
 		int oldBGMPlayingLine = this._bgmPlayingLine;
 		int newBGMPlayingLine = (oldBGMPlayingLine == 0) ? 1 : 0;
@@ -684,7 +684,7 @@ public class SoundManager : MonoBehaviour
 					VolumeBGM2 = 0.0f;
 				}
 			}
-			yield return new WaitForSeconds(waiteTime);
+			yield return new WaitForSeconds(waitTime);
 			isFadeEnd = false;
 		}
 

@@ -112,7 +112,6 @@ public class StageSelectDirector : MonoBehaviour
 			return a.id - b.id;
 		});
 
-		int area = 0;
 		bool isFirstFalse = false;
 		float startPos = -335f;
 		float spacerHeight = -170f;
@@ -137,11 +136,11 @@ public class StageSelectDirector : MonoBehaviour
 
 			//Contentのサイズを変更する
 			gridContent.sizeDelta += new Vector2(0f ,areaPrefab.GetComponent<RectTransform>().sizeDelta.y);
-			RectTransform area1 = Instantiate<RectTransform> (areaPrefab);
-			area1.transform.parent = gridContent.transform;
-			area1.transform.localScale = new Vector3(1f, 1f, 1f);
-			area1.transform.localPosition = new Vector3 (0, 0, 0);
-			area1.name = "Area_" + (j+1);
+			RectTransform area = Instantiate<RectTransform> (areaPrefab);
+			area.transform.parent = gridContent.transform;
+			area.transform.localScale = new Vector3(1f, 1f, 1f);
+			area.transform.localPosition = new Vector3 (0, 0, 0);
+			area.name = "Area_" + (j+1);
 			StageInfo lastStage = null;
 			Transform lastStagePanel = null;
 			for (int k = 0; k < 8; k++) {
@@ -149,7 +148,7 @@ public class StageSelectDirector : MonoBehaviour
 				int index = j * 8 + k;
 
 				StageInfo stageInfo = gm.uData.stage [index];
-				Transform stage = area1.FindChild("Stage_" + (k+1));
+				Transform stage = area.FindChild("Stage_" + (k+1));
 
 				Sprite sprite = LoadStageThumbnail (stageInfo.area, stageInfo.stage);
 				if (sprite) {
@@ -180,7 +179,7 @@ public class StageSelectDirector : MonoBehaviour
 				}
 
 				if (j == 0 && k == 0 && !stageInfo.isOpen) {
-					area1.FindChild ("Scenario_1/Light").gameObject.SetActive (true);
+					area.FindChild ("Scenario_1/Light").gameObject.SetActive (true);
 				}
 
 				totalStar += stageInfo.star;
@@ -190,7 +189,7 @@ public class StageSelectDirector : MonoBehaviour
 
 			}
 
-			SetScenarioPanel (area1, j);
+			SetScenarioPanel (area, j);
 
 		}
 
@@ -276,17 +275,17 @@ public class StageSelectDirector : MonoBehaviour
 	private void SetScenarioPanel(Transform area ,int areaIndex) {
 		GameManager gm = GameManager.sharedInstance;
 		Transform scenario;
-		ScenarioInfo scenario2;
+		ScenarioInfo scenarioInfo;
 
 		if (areaIndex == 0) {
 			scenario = area.FindChild ("Scenario_1");
-			scenario2 = gm.uData.scenario[1];
-			SetScenario (scenario, scenario2);
+			scenarioInfo = gm.uData.scenario[1];
+			SetScenario (scenario, scenarioInfo);
 		}
 
 		scenario = area.FindChild ("Scenario_" + (areaIndex+2));
-		scenario2 = gm.uData.scenario[areaIndex + 2];
-		SetScenario (scenario, scenario2);
+		scenarioInfo = gm.uData.scenario[areaIndex + 2];
+		SetScenario (scenario, scenarioInfo);
 
 	}
 

@@ -72,10 +72,10 @@ public class ScenarioDirector : MonoBehaviour
         }
 
         // ｼﾅﾘｵ行数取得
-        StringReader reader2 = new StringReader(data.text);
-        while (reader2.Peek() > -1)
+        StringReader reader = new StringReader(data.text);
+        while (reader.Peek() > -1)
         {
-            string text = reader2.ReadLine();
+            string text = reader.ReadLine();
             line++;
         }
 
@@ -169,7 +169,7 @@ public class ScenarioDirector : MonoBehaviour
         byte[] png = tex.EncodeToPNG();
         File.WriteAllBytes(Application.persistentDataPath + "/scenario.png", png);
         yield return new WaitForSeconds(1f);
-        string message = GameManager.SCENAIO_SHARE_MESSAGE_LIST[gm.selectScenario];
+        string message = GameManager.SCENARIO_SHARE_MESSAGE_LIST[gm.selectScenario];
         SocialWorker.PostTwitter(message + " #尖らせろ！", Application.persistentDataPath + "/scenario.png", OnResult);
     }
 
@@ -185,7 +185,7 @@ public class ScenarioDirector : MonoBehaviour
         byte[] png = tex.EncodeToPNG();
         File.WriteAllBytes(Application.persistentDataPath + "/scenario.png", png);
         yield return new WaitForSeconds(1f);
-        string message = GameManager.SCENAIO_SHARE_MESSAGE_LIST[gm.selectScenario];
+        string message = GameManager.SCENARIO_SHARE_MESSAGE_LIST[gm.selectScenario];
         SocialWorker.PostLine(message, null, OnResult);
     }
 

@@ -34,7 +34,7 @@ public class GameManager
     };
 
     // ｼﾅﾘｵのｼｪｱ文
-    public static string[] SCENAIO_SHARE_MESSAGE_LIST = {
+    public static string[] SCENARIO_SHARE_MESSAGE_LIST = {
         "尖らせろ！ プロローグを読んだ！",
         "尖らせろ！ 第1話を読んだ！",
         "尖らせろ！ 第2話を読んだ！",

@@ -114,12 +114,12 @@ public class ItemScrollController : MonoBehaviour
 			item.transform.FindChild("Txt_Lv").GetComponent<Text>().text = "Lv." + equipList[i].level;
 			item.transform.FindChild("Txt_Count").GetComponent<Text>().text = equipList[i].useCount.ToString();
 
-			int count2 = equipList[i].useCount;
-			int num3 = count2 % 10;
-			count2 = count2/10;
-			int num2 = count2 % 10;
-			item.transform.FindChild("Num_1").GetComponent<Image>().sprite = ExtendSprite.LoadSprite(itemNumbers, "Num_" + num2);
-			item.transform.FindChild("Num_2").GetComponent<Image>().sprite = ExtendSprite.LoadSprite(itemNumbers, "Num_" + num3);
+			int useCount = equipList[i].useCount;
+			int ones = useCount % 10;
+			useCount = useCount/10;
+			int tens = useCount % 10;
+			item.transform.FindChild("Num_1").GetComponent<Image>().sprite = ExtendSprite.LoadSprite(itemNumbers, "Num_" + tens);
+			item.transform.FindChild("Num_2").GetComponent<Image>().sprite = ExtendSprite.LoadSprite(itemNumbers, "Num_" + ones);
 
 			//桁数によって座標かえる
 			if(10 > equipList[i].useCount)
@@ -168,12 +168,12 @@ public class ItemScrollController : MonoBehaviour
 			{
 					scrollItemList[i].transform.FindChild("Txt_Count").GetComponent<Text>().text = useCountList[selectItemIndex].ToString();
 
-					int count2 = useCountList[selectItemIndex];
-					int num3 = count2 % 10;
-					count2 = count2/10;
-					int num2 = count2 % 10;
-					scrollItemList[i].transform.FindChild("Num_1").GetComponent<Image>().sprite = ExtendSprite.LoadSprite(itemNumbers, "Num_" + num2);
-					scrollItemList[i].transform.FindChild("Num_2").GetComponent<Image>().sprite = ExtendSprite.LoadSprite(itemNumbers, "Num_" + num3);
+					int useCount = useCountList[selectItemIndex];
+					int ones = useCount % 10;
+					useCount = useCount/10;
+					int tens = useCount % 10;
+					scrollItemList[i].transform.FindChild("Num_1").GetComponent<Image>().sprite = ExtendSprite.LoadSprite(itemNumbers, "Num_" + tens);
+					scrollItemList[i].transform.FindChild("Num_2").GetComponent<Image>().sprite = ExtendSprite.LoadSprite(itemNumbers, "Num_" + ones);
 
 					//桁数によって座標かえる
 					if(10 > useCountList[selectItemIndex])
