@@ -34,7 +34,7 @@ public class Transition_Fadein : TransitionCommon
 	{
 		if(30 < dt) dt = 30;
 		
-		_depth -= (_speed * (float)dt) * 0.001f;
+		_depth -= (_speed * dt) * 0.001f;
 		if(_depth <= 0f)
 		{
 			_depth = 0f;

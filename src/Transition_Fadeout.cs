@@ -34,7 +34,7 @@ public class Transition_Fadeout : TransitionCommon
 	{
 		if(30 < dt) dt = 30;
 		
-		_depth += (_speed * (float)dt) * 0.001f;
+		_depth += (_speed * dt) * 0.001f;
 		if(1f <= _depth)
 		{
 			_depth = 1f;

@@ -70,7 +70,7 @@ public class Transition_Scenario :TransitionScene {
 						}
 					}
 
-					gameManager.uData.stageSelectScrollPlace = ( ( float ) result / ( float ) tempTextureHeight );
+					gameManager.uData.stageSelectScrollPlace = ( ( float ) result / tempTextureHeight );
 				}
 			}
 		}

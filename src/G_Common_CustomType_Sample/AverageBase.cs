@@ -117,7 +117,7 @@ public class MovingAverage : MovingAverageBase<MovingElement>
 		{
 			sum += _buf[i]._val;
 		}
-		return (sum / (float)_used);
+		return (sum / _used);
 	}
 }
 

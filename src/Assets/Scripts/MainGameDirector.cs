@@ -370,10 +370,10 @@ public class MainGameDirector : MonoBehaviour
         int s_first = second / 10;
         int m_second = minute % 10;
         int s_second = second % 10;
-        ((Transform)rt_time).FindChild("Minute_1").GetComponent<Image>().sprite = LoadSprite("Num_" + m_first);
-        ((Transform)rt_time).FindChild("Minute_2").GetComponent<Image>().sprite = LoadSprite("Num_" + m_second);
-        ((Transform)rt_time).FindChild("Second_1").GetComponent<Image>().sprite = LoadSprite("Num_" + s_first);
-        ((Transform)rt_time).FindChild("Second_2").GetComponent<Image>().sprite = LoadSprite("Num_" + s_second);
+        rt_time.FindChild("Minute_1").GetComponent<Image>().sprite = LoadSprite("Num_" + m_first);
+        rt_time.FindChild("Minute_2").GetComponent<Image>().sprite = LoadSprite("Num_" + m_second);
+        rt_time.FindChild("Second_1").GetComponent<Image>().sprite = LoadSprite("Num_" + s_first);
+        rt_time.FindChild("Second_2").GetComponent<Image>().sprite = LoadSprite("Num_" + s_second);
     }
 
 	// ステージ開始演出
@@ -815,7 +815,7 @@ public class MainGameDirector : MonoBehaviour
 				if( randField2 < (tempDropWeight / dropWeightSum) ){
 					for( int j=0; j<MAX_GETITEM; j++ ){
 						if( getItems[j] == null ){
-							RectTransform item = Instantiate( _getItemPrefab ) as RectTransform;
+							RectTransform item = Instantiate( _getItemPrefab );
 							item.SetParent( _mainCanvas.transform, false );
                             if (istouchShavingsLeft)
                             {
@@ -941,7 +941,7 @@ public class MainGameDirector : MonoBehaviour
 				ItemInfo mainItem = mainItemList[i];
 				float tempNowExpFix = tempNowExpList[i];
 				float tempNextExp = tempNextExpList[i];
-				RectTransform item = Instantiate( _resultItemIcon ) as RectTransform;
+				RectTransform item = Instantiate( _resultItemIcon );
 				item.SetParent( popup.transform.FindChild("Item") ,false);
 				item.name = "Item_" + (i+1);
 				item.GetComponent<ItemController>().SetTexture( mainItem.texturePath );
@@ -1107,7 +1107,7 @@ public class MainGameDirector : MonoBehaviour
 			float tempNextExp = tempNextExpList[i];
 			float tempNowExpFix = tempNowExpList[i];
 			yield return new WaitForSeconds(0.4f);
-			RectTransform item = Instantiate( _resultItemIcon ) as RectTransform;
+			RectTransform item = Instantiate( _resultItemIcon );
 			item.SetParent( canvas.transform.FindChild("Item") ,false);
 			item.name = "Item_" + (i+1);
 			item.GetComponent<ItemController>().SetTexture( mainItem.texturePath );
@@ -1394,7 +1394,7 @@ public class MainGameDirector : MonoBehaviour
 			particle.GetComponent<ParticleSystem>().Play();
 		}
 		// ダメージ量を表示
-		RectTransform damageItem = Instantiate( _damagePrefab ) as RectTransform;
+		RectTransform damageItem = Instantiate( _damagePrefab );
 		damageItem.SetParent( _mainCanvas.transform ,false );
 		damageItem.GetComponent<DamageController>().damage = tempDamage;
 		damageItem.GetComponent<DamageController>().StartMove();
@@ -1416,7 +1416,7 @@ public class MainGameDirector : MonoBehaviour
         {
             textNum = 1;
         }
-        RectTransform popupItem = Instantiate(_popupPrefab) as RectTransform;
+        RectTransform popupItem = Instantiate(_popupPrefab);
         popupItem.SetParent(_mainCanvas.transform, false);
         popupItem.GetComponent<Image>().sprite = Resources.Load<Sprite>("MainGame/PopupText/" + textNum);
         popupItem.GetComponent<Image>().SetNativeSize();

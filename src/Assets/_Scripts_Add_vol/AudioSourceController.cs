@@ -220,10 +220,10 @@ public class AudioSourceController
         }
         _source.clip = clip;
         _frequency = clip.frequency;
-        _ffreq = (float)_frequency;
+        _ffreq = _frequency;
         _rfreq = 1.0f / _ffreq;
         _endLoc = clip.samples;
-        _endSec = (float)_endLoc * _rfreq;
+        _endSec = _endLoc * _rfreq;
 
         _curPhase = Phase.READY;
 
@@ -286,13 +286,13 @@ public class AudioSourceController
                     _curPhase = Phase.PLAY;
                     _delaying = 0;
                     _curLoc = _source.timeSamples;
-                    _curSec = (float)_curLoc * _rfreq;
+                    _curSec = _curLoc * _rfreq;
                     _source.Play();
                 }
                 else
                 {
-                    _curLoc = _source.timeSamples - (int)((float)_delaying * 0.001f * _ffreq);
-                    _curSec = (float)_curLoc * _rfreq;
+                    _curLoc = _source.timeSamples - (int)(_delaying * 0.001f * _ffreq);
+                    _curSec = _curLoc * _rfreq;
                 }
                 break;
             case Phase.PLAY:

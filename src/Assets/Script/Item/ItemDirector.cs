@@ -112,7 +112,7 @@ public class ItemDirector : MonoBehaviour, IFlickReceiver
 			
 			float gauge = 0;
 			if( itemList[i].nextExp > 0 ){
-				gauge = (float)itemList[i].nowExp / (float)itemList[i].nextExp;
+				gauge = (float)itemList[i].nowExp / itemList[i].nextExp;
 			}else if( itemList[i].id % 3 == 0 ){
 				gauge = 1f;
 			}
@@ -300,7 +300,7 @@ public class ItemDirector : MonoBehaviour, IFlickReceiver
 
 		while(true){
 			for( int i=0; i < pageList.Count; i++ ){
-				pageList[i].SetPositionX( Mathf.Lerp( (float)pageList[i].anchoredPosition.x, targetPos[i], 0.2f));
+				pageList[i].SetPositionX( Mathf.Lerp( pageList[i].anchoredPosition.x, targetPos[i], 0.2f));
 
 				if ( isRight )
 				{

@@ -108,7 +108,7 @@ public struct FixedReduce
 
 	public void changeDenom( int denom_i, int denom_o )
 	{
-		var mul = (float)denom_i * (float)denom_o / _const._denom_m;
+		var mul = (float)denom_i * denom_o / _const._denom_m;
 		_leap.mul( 0, mul );
 		_const = new ConstWork( denom_i, denom_o );
 	}

@@ -21,7 +21,7 @@ public struct LongFixedReduce
 			_denom_i2 = denom_i + denom_i;
 			_denom_im = - _denom_i;
 			_denom_im2 = - _denom_i2;
-			_denom_m = (long)denom_i * (long)denom_o;
+			_denom_m = (long)denom_i * denom_o;
 		}
 	}
 
@@ -108,7 +108,7 @@ public struct LongFixedReduce
 
 	public void changeDenom( int denom_i, int denom_o )
 	{
-		var mul = (float)denom_i / (float)_const._denom_i * denom_o / _const._denom_o;
+		var mul = (float)denom_i / _const._denom_i * denom_o / _const._denom_o;
 		_leap.mul( 0, mul );
 		_const = new ConstWork( denom_i, denom_o );
 	}

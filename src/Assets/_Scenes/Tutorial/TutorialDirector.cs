@@ -92,7 +92,7 @@ public class TutorialDirector : MonoBehaviour, IFlickReceiver
         GlobalRoot.create();
         if (SoundManager.Instance == null)
         {
-            GameObject prefab = Resources.Load<GameObject>("Prefab/SoundManager") as GameObject;
+            GameObject prefab = Resources.Load<GameObject>("Prefab/SoundManager");
             Instantiate(prefab);
         }
 
@@ -134,7 +134,7 @@ public class TutorialDirector : MonoBehaviour, IFlickReceiver
         // ページネーション生成
         for (int i = 0; i < maxPage; i++)
         {
-            var obj = Instantiate(_pagination) as RectTransform;
+            var obj = Instantiate(_pagination);
             obj.SetParent(_mainCanvas.transform, false);
             obj.name = "Btn_Pagination_" + (i + 1);
             obj.SetPositionX((maxPage - 1) * (-20f) + 40f * (i));
