@@ -33,8 +33,7 @@ public class TransitionCommon:TransitionField
 	}
 	public static int randInt(int min,int max)
 	{
-		int ret = Random.Range(min,max);
-		return ret;
+		return Random.Range(min,max);
 	}
 	public static int randInt(int max)
 	{

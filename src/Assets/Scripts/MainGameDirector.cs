@@ -319,9 +319,9 @@ public class MainGameDirector : MonoBehaviour
 		}
 		dropItemList.Sort((ItemInfo a, ItemInfo b) => (a.dropWeight - b.dropWeight));
 
-		GameObject goodEffect = GameObject.Find("SharpenArea_Far_Good").gameObject;
-		GameObject betterEffect = GameObject.Find("SharpenArea_Far_Better").gameObject;
-		GameObject bestEffect = GameObject.Find("SharpenArea_Far_Best").gameObject;
+		GameObject goodEffect = GameObject.Find("SharpenArea_Far_Good");
+		GameObject betterEffect = GameObject.Find("SharpenArea_Far_Better");
+		GameObject bestEffect = GameObject.Find("SharpenArea_Far_Best");
 		goodEffect.SetActive(false);
 		betterEffect.SetActive(false);
 		bestEffect.SetActive(false);
@@ -1323,7 +1323,6 @@ public class MainGameDirector : MonoBehaviour
 	/// <returns>The sprite.</returns>
 	/// <param name="spriteName">Sprite name.</param>
 	private Sprite LoadSprite ( string spriteName ) {
-		Sprite[] timeNumbers = this.timeNumbers;
 		return System.Array.Find(timeNumbers, (Sprite sprite) => sprite.name.Equals(spriteName));
 	}
 	/// <summary>
@@ -1453,7 +1452,6 @@ public class MainGameDirector : MonoBehaviour
             switch (touch.phase)
             {
                 case TouchPhase.Began:
-                    RectTransform shavingsPanelL = _shavingsParticle.GetComponent<RectTransform>();
                     // コントローラー部分にタップしたらスルー
                     if ((touch.position.y * heightRate) < 163)
                     {

@@ -569,8 +569,7 @@ public class SoundManager : MonoBehaviour
 	/// <param name="index">番号.</param>
 	public float GetVoiceVolume(int index)
 	{
-		float nowVol = this._voiceCtrlList[index].Volume;
-		return nowVol;
+		return this._voiceCtrlList[index].Volume;
 	}
 
 	/// <summary>Voice音量を個別で設定(マネージャ参照).</summary>

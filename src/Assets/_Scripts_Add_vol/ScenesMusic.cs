@@ -242,7 +242,6 @@ public class ScenesMusic
     {
         if(_stopController != null)
         {
-            float Volume = _stopController.Volume * 0.9f;
             _stopController.Stop();
             _stopController.Release();
             _stopController = null;

@@ -199,7 +199,6 @@ public class ItemController : MonoBehaviour {
 
     // dropされた武器からメインアイテムを返却
     public static ItemInfo GetDropItemToMainItem( int commonID ){
-        GameManager     gm = GameManager.sharedInstance;
         ItemInfo        item = new ItemInfo();
         ItemInfo[]      commonItems = GetCommonItems( commonID );
         int             num = -1;
@@ -212,8 +211,7 @@ public class ItemController : MonoBehaviour {
         }
 
         if( num != -1 ){
-            ItemInfo mItem = commonItems[num];
-            item = mItem;
+            item = commonItems[num];
         }else{
             item = null;
         }
@@ -223,7 +221,6 @@ public class ItemController : MonoBehaviour {
 
     // commonIDから、所持しているものの次に位置する未所持のノードを返却
     public static ItemInfo GetNextLevelItem( int commonID ){
-        GameManager     gm = GameManager.sharedInstance;
         ItemInfo        item = new ItemInfo();
         ItemInfo[]      commonItems = GetCommonItems( commonID );
         int             num = -1;

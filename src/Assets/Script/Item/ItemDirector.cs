@@ -73,22 +73,17 @@ public class ItemDirector : MonoBehaviour, IFlickReceiver
 		numbers = Resources.LoadAll<Sprite>("StageSelect/number");
 		itemNumbers = Resources.LoadAll<Sprite>("Item/texture/number");
 		
-		int count = 0;
 		itemList = gm.uData.item;
 		
 		_adsManager =this.transform.GetComponent<AdsManager>();
 		_adsManager.ShowBanner();
 	
-		int rarity1Count  = 0;
-		int rarity2Count  = 0;
-		int rarity3Count  = 0;
 		int selectItemCnt = 0;
 		int spawnItemCnt  = 0;
 		for(int i=0; i < itemList.Count; i++){
 			RectTransform item = Instantiate( _itemPrefab );
 			item.SetParent( _content, false );
 			item.name = "ItemIcon_" + (i + 1);
-			string description = itemList[i].name+"\n"+itemList[i].attack;
 
 			Transform iconImg = item.FindChild("Icon");
 			Transform selectImg = item.FindChild("Img_Status");
@@ -145,7 +140,6 @@ public class ItemDirector : MonoBehaviour, IFlickReceiver
 				item.FindChild("Img_Status/Img_Title" ).gameObject.SetActive( false );
 				item.FindChild("Img_Status/Text" ).gameObject.SetActive( false );
 
-				description = string.Empty;
 			}
 			
 			if( itemList[i].isNew ){
@@ -209,7 +203,6 @@ public class ItemDirector : MonoBehaviour, IFlickReceiver
 	}
 
 	public void UpdateSelectItem( int num ){
-		int selectCnt = 0;
 		Transform item = _content.transform.FindChild( "ItemIcon_"+(num+1));
 		Transform iconImg = item.FindChild("Icon");
 		iconImg.GetComponent<Animator>().speed = 1;
@@ -263,7 +256,6 @@ public class ItemDirector : MonoBehaviour, IFlickReceiver
 
 	IEnumerator WaitMove( bool isRight, int moveCount = 1)
 	{
-		float move = 0;
 		bool isComp = false;
 
 		float[] targetPos = new float[ pageList.Count ];

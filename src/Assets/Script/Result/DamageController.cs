@@ -25,7 +25,6 @@ public class DamageController : MonoBehaviour {
 		int num = damage;
 
 		int[] dig = new int[3]; // 0が一の位、1は10の位、2は100の位
-		int count= 0;
 
 		for( int i=0; i < 3; i++ ){
 			dig[i] = num % 10;
@@ -51,7 +50,6 @@ public class DamageController : MonoBehaviour {
 	IEnumerator Move()
 	{
 		bool isAlpha = false;
-		bool isMove = false;
 		yield return new WaitForSeconds( 0.2f );
 
 		while (true)

@@ -113,9 +113,6 @@ public class StageSelectDirector : MonoBehaviour
 		});
 
 		bool isFirstFalse = false;
-		float startPos = -335f;
-		float spacerHeight = -170f;
-		float startTop = 0;
 		bool isTapReturnButton = false;
 		float return_scrollposition = 0f;
 		int firstFalseIndex = gm.uData.scenario.Count - 3;
@@ -470,33 +467,23 @@ public class StageSelectDirector : MonoBehaviour
 	}
 
 	private Sprite LoadSprite(string spriteName) {
-		Sprite[] sprites = timeNumbers;
-		Sprite sprite = Array.Find (sprites, sprite1 => sprite1.name.Equals (spriteName));
-		return sprite;
+		return Array.Find (timeNumbers, sprite => sprite.name.Equals (spriteName));
 	}
 
 	private Sprite LoadSprite2(string spriteName) {
-		Sprite[] sprites = needNumbers;
-		Sprite sprite = Array.Find (sprites, sprite1 => sprite1.name.Equals (spriteName));
-		return sprite;
+		return Array.Find (needNumbers, sprite => sprite.name.Equals (spriteName));
 	}
 
 	private Sprite LoadStageThumbnail(int area, int stage) {
-		Sprite[] sprites = stageThumbnails;
-		Sprite sprite = Array.Find (sprites, sprite1 => sprite1.name.Equals (area + "-" + stage));
-		return sprite;
+		return Array.Find (stageThumbnails, sprite => sprite.name.Equals (area + "-" + stage));
 	}
 
 	private Sprite LoadScenarioThumbnail(int area) {
-		Sprite[] sprites = scenarioThumbnails;
-		Sprite sprite = Array.Find (sprites, sprite1 => sprite1.name.Equals (area.ToString()));
-		return sprite;
+		return Array.Find (scenarioThumbnails, sprite => sprite.name.Equals (area.ToString()));
 	}
 
 	private Sprite LoadScenarioTitle(int area) {
-		Sprite[] sprites = scenarioTitles;
-		Sprite sprite = Array.Find (sprites, sprite1 => sprite1.name.Equals ("AS01_storytitle_0" + area));
-		return sprite;
+		return Array.Find (scenarioTitles, sprite => sprite.name.Equals ("AS01_storytitle_0" + area));
 	}
 
 	private void Update()
@@ -505,15 +492,12 @@ public class StageSelectDirector : MonoBehaviour
 
 		if (gm.uData.heartUseTime != null) {
 			TimeSpan diff = DateTime.Now - DateTime.Parse (gm.uData.heartUseTime);
-			int tenMinute = (int)diff.TotalSeconds / 600;
-			int diffSecond = (int)diff.TotalSeconds - 600 * tenMinute;
-
 			int second = 600;
 			int minute = (second - (int)diff.TotalSeconds) / 60;
-			int diffSecond2 = (second - (int)diff.TotalSeconds) % 60;
-			UpdateTimeSprite (minute, diffSecond2);
+			int diffSecond = (second - (int)diff.TotalSeconds) % 60;
+			UpdateTimeSprite (minute, diffSecond);
 
-			if (minute <= 0 && diffSecond2 <= 0) {
+			if (minute <= 0 && diffSecond <= 0) {
 				gm.uData.heart++;
 				UpdateHeart ();
 				if (gm.uData.heart >= 5) {
@@ -532,7 +516,6 @@ public class StageSelectDirector : MonoBehaviour
 
 	private void SetScrollBarPosition(float pos) {
 
-		GameManager gm = GameManager.sharedInstance;
 		ScrollRect _scrollbar = _mainCanvas.transform.FindChild ("Scroll View").GetComponent<ScrollRect> ();
 		_scrollbar.verticalNormalizedPosition = pos;
 	}
@@ -624,7 +607,6 @@ public class StageSelectDirector : MonoBehaviour
 		if (gm.uData.heartUseTime != null) {
 			TimeSpan diff = DateTime.Now - DateTime.Parse (gm.uData.heartUseTime);
 			int tenMinute = (int)diff.TotalSeconds / 600;
-			int diffSecond = (int)diff.TotalSeconds - 600 * tenMinute;
 
 			gm.uData.heart += tenMinute;
 			if (gm.uData.heart >= 5) {
@@ -687,7 +669,6 @@ public class StageSelectDirector : MonoBehaviour
 
 		yield return new WaitForSeconds (1f);
 
-		GameManager gm = GameManager.sharedInstance;
 		string message = "自信にあふれていた尖った心を呼び覚ます削りアクションゲーム『尖らせろ！』心を！体を！尖らせろ！！ iOS:https://ios.app.example Android:https://android.app.example #尖らせろ！";
 		SWorker.SocialWorker.PostTwitter (message, Application.persistentDataPath + "/screen_shot.png", OnResult);
 	}

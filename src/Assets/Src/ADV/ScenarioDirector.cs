@@ -75,7 +75,7 @@ public class ScenarioDirector : MonoBehaviour
         StringReader reader = new StringReader(data.text);
         while (reader.Peek() > -1)
         {
-            string text = reader.ReadLine();
+            reader.ReadLine();
             line++;
         }
 

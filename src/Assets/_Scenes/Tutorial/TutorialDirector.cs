@@ -225,9 +225,6 @@ public class TutorialDirector : MonoBehaviour, IFlickReceiver
     // ページ移動コルーチン
     private IEnumerator WaitMove(bool isRight, int moveCount = 1)
     {
-        // 移動の割合
-        float move = 0;
-
         // 移動の終わりを判定するフラグ
         bool isComp = false;
 

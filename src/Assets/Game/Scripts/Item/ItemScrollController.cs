@@ -211,7 +211,7 @@ public class ItemScrollController : MonoBehaviour
 			}
 		}
 		if(useZero)
-		{;
+		{
 			var maingame = GameObject.Find("MainGame/MainGameScript").GetComponent<MainGameDirector>();
 			//アイテムなしで始まる
 			maingame.NoItem();
