@@ -58,7 +58,7 @@ public class Transition_Item :TransitionScene {
 			return false;
 		}
 
-		SoundManager.Instance.PlaySE2( 0, 0.0f );
+		SoundManager.Instance.PlaySE2( TapSounds.NORMAL_BUTTON, 0.0f );
 		itemList[num].isEquip = !itemList[num].isEquip;
 		_director.UpdateSelectItem( num );
 

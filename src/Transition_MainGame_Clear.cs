@@ -38,7 +38,7 @@ public class Transition_MainGame_Clear :TransitionCommon {
 
 	#region	input	
 	private bool OnTapOK() {
-		SoundManager.Instance.PlaySE2( 0, 0.0f );
+		SoundManager.Instance.PlaySE2( TapSounds.NORMAL_BUTTON, 0.0f );
 
 		ScenesManager.Instance.stopMusic();
 		_director.HideBanner();

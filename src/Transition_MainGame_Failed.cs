@@ -44,7 +44,7 @@ public class Transition_MainGame_Failed :TransitionCommon {
 	}
 
 	private bool OnTapItemGet() {
-		SoundManager.Instance.PlaySE2( 0, 0.0f );
+		SoundManager.Instance.PlaySE2( TapSounds.NORMAL_BUTTON, 0.0f );
 
 		ScenesManager.Instance.stopMusic();
 

@@ -44,7 +44,7 @@ public class Transition_Scenario :TransitionScene {
 	private bool OnTapBack() {
 		if ( !checkActive() ) return false;
 
-		SoundManager.Instance.PlaySE2( 0, 0.0f );
+		SoundManager.Instance.PlaySE2( TapSounds.NORMAL_BUTTON, 0.0f );
 		_director.HideBanner();
 
 		GameManager gameManager = GameManager.sharedInstance;

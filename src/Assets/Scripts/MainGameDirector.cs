@@ -709,7 +709,7 @@ public class MainGameDirector : MonoBehaviour
 	/// </summary>
 	public void ExitMainGame(){
 		GameManager gm = GameManager.sharedInstance;
-		for( int i=0; i<3; i++ ){
+		for( int i=0; i<MAX_GETITEM; i++ ){
 			if( getItems[i] != null ){
 				int comID = getItems[i].commonID;
 				ItemInfo[] itemArray = ItemController.GetCommonItems( comID );

@@ -329,9 +329,9 @@ public class ItemDirector : MonoBehaviour, IFlickReceiver
 	{
 		for( int i=0; i < paginationList.Count; i++ ){
 			if( i+1 == nowPage ){
-				paginationList[i].GetComponent<Image>().sprite = _paginationIcon[1];
+				paginationList[i].GetComponent<Image>().sprite = _paginationIcon[(int)Pagination.select];
 			}else{
-				paginationList[i].GetComponent<Image>().sprite = _paginationIcon[0];
+				paginationList[i].GetComponent<Image>().sprite = _paginationIcon[(int)Pagination.unselect];
 			}
 		}
 	}
