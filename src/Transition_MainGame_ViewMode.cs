@@ -87,7 +87,7 @@ public class Transition_MainGame_ViewMode :TransitionCommon {
 
 		_target	= GameObject.Find( "Target" );
 
-		_mainCanvas.findChild("StageClear", false).gameObject.SetActive(false);
+		_mainCanvas.findChild("StageClear", false).SetActive(false);
 
 		int getStar = GameObject.Find ("MainGame/Slicer").GetComponent<SlicerObject> ().getStar;
 		int rand = Random.Range (0, 5);

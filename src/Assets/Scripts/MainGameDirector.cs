@@ -356,7 +356,7 @@ public class MainGameDirector : MonoBehaviour
         //チュートリアル
         if ((gm.selectArea == 1 && gm.selectStage == 1))
         {
-            _tutorialCanvas.gameObject.SetActive(true);
+            _tutorialCanvas.SetActive(true);
         }
 		ScenesManager.Instance.switchMusicChannel( ScenesManager.MusicChannel.MainGame );
 		ScenesManager.Instance.setMusicLoop( true );

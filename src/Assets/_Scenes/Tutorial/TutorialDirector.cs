@@ -381,8 +381,8 @@ public class TutorialDirector : MonoBehaviour, IFlickReceiver
         _transition.fadeOut(false);
         yield return new WaitForSeconds(2f);
 
-        _mainCanvas.gameObject.SetActive(false);
-        _slideTutorialCanvas.gameObject.SetActive(true);
+        _mainCanvas.SetActive(false);
+        _slideTutorialCanvas.SetActive(true);
         ScenesManager.Instance.switchMusicChannel(ScenesManager.MusicChannel.Tutorial);
         ScenesManager.Instance.setMusicLoop(true);
         ScenesManager.Instance.playMusic(ScenesManager.MusicChannel.Tutorial, "MainGame/bgm/tutorial");
