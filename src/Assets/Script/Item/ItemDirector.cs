@@ -95,11 +95,11 @@ public class ItemDirector : MonoBehaviour, IFlickReceiver
 			selectImg.FindChild("Img_Gauge").GetComponent<Image>().sprite = _expGauge[index];
 
 			int useCount = itemList[i].useCount;
-			int temp  = useCount % 10;
+			int ones = useCount % 10;
 			useCount /= 10;
-			int temp2 = useCount % 10;
-			iconImg.FindChild("Num_1").GetComponent<Image>().sprite = ExtendSprite.LoadSprite( itemNumbers, "Num_"+ temp2 );
-			iconImg.FindChild("Num_2").GetComponent<Image>().sprite = ExtendSprite.LoadSprite( itemNumbers, "Num_"+ temp );
+			int tens = useCount % 10;
+			iconImg.FindChild("Num_1").GetComponent<Image>().sprite = ExtendSprite.LoadSprite( itemNumbers, "Num_"+ tens );
+			iconImg.FindChild("Num_2").GetComponent<Image>().sprite = ExtendSprite.LoadSprite( itemNumbers, "Num_"+ ones );
 			if( itemList[i].useCount < 10 ){
 				iconImg.FindChild("Num_1").gameObject.SetActive( false );
 				iconImg.FindChild("Num_2").GetComponent<RectTransform>().SetPositionX( 0 );
@@ -113,11 +113,11 @@ public class ItemDirector : MonoBehaviour, IFlickReceiver
 			}
 			selectImg.FindChild("Img_Gauge").GetComponent<Image>().fillAmount = gauge;
 			int itemLV = itemList[i].level;
-			int lvtemp  = itemLV % 10;
+			int levelOnes = itemLV % 10;
 			itemLV /= 10;
-			int lvtemp2 = itemLV % 10;
-			selectImg.FindChild("Num_1").GetComponent<Image>().sprite = ExtendSprite.LoadSprite( itemNumbers, "Num_"+ lvtemp2 );
-			selectImg.FindChild("Num_2").GetComponent<Image>().sprite = ExtendSprite.LoadSprite( itemNumbers, "Num_"+lvtemp );
+			int levelTens = itemLV % 10;
+			selectImg.FindChild("Num_1").GetComponent<Image>().sprite = ExtendSprite.LoadSprite( itemNumbers, "Num_"+ levelTens );
+			selectImg.FindChild("Num_2").GetComponent<Image>().sprite = ExtendSprite.LoadSprite( itemNumbers, "Num_"+levelOnes );
 			if( itemList[i].level < 10 ){
 				selectImg.FindChild("Num_1").gameObject.SetActive( false );
 				selectImg.FindChild("Num_2").GetComponent<RectTransform>().SetPositionX( 9 );
